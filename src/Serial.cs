@@ -10,8 +10,6 @@ namespace DEF_01
     {
         public static bool connect(string port, string baudRate)
         {
-            // The flag is set before Open, so it stays true even when Open fails.
-            isConnect = true;
             serialPort = new SerialPort(port, Int32.Parse(baudRate));
             // ReadByte waits up to 200 ms per byte; a silent device ends a transfer through
             // TimeoutException.
@@ -27,6 +25,7 @@ namespace DEF_01
                 return false;
             }
 
+            isConnect = true;
             return true;
         }
 
@@ -51,8 +50,11 @@ namespace DEF_01
             // Raising isWrite before waiting lets other code see that a write is queued. The spin
             // loop then blocks until the current exchange clears isBusy.
             isWrite = true;
-            while (isBusy) { }
-            isBusy = true;
+            lock (busyLock)
+            {
+                while (isBusy) { }
+                isBusy = true;
+            }
             isWrite = false;
             // Pauses 200 ms before sending, after taking the bus.
             Thread.Sleep(200);
@@ -106,8 +108,11 @@ namespace DEF_01
         public static bool writeMultiple(int address, int index, List<int> value)
         {
             isWrite = true;
-            while (isBusy) { }
-            isBusy = true;
+            lock (busyLock)
+            {
+                while (isBusy) { }
+                isBusy = true;
+            }
             isWrite = false;
             Thread.Sleep(200);
             msg_write.Clear();
@@ -190,11 +195,12 @@ namespace DEF_01
             }
         }
 
-        public static bool isBusy = false;
+        public static volatile bool isBusy = false;
         public static bool isConnect = false;
         public static bool isWrite = false;
         public static List<int> msg_read = new List<int>();
         public static List<int> msg_write = new List<int>();
         static SerialPort serialPort;
+        static object busyLock = new object();
     }
 }
