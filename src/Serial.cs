@@ -160,7 +160,7 @@ namespace DEF_01
             byte[] msg = Modbus.Read(address, length);
             int i = 0;
             // Starts at -1 so the stop test cannot match before byte 2 has set the real count.
-            int Length = -1;
+            int byteCount = -1;
             try
             {
                 serialPort.DiscardInBuffer();
@@ -172,9 +172,9 @@ namespace DEF_01
                     msg_read.Add(returnedValue);
                     if (i == 2)
                     {
-                        Length = returnedValue;
+                        byteCount = returnedValue;
                     }
-                    else if (i == Length + 4)
+                    else if (i == byteCount + 4)
                     {
                         break;
                     }
