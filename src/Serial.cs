@@ -60,13 +60,13 @@ namespace DEF_01
             Thread.Sleep(200);
             // Clamps the value to the signed 16-bit range so it fits in one register. For example,
             // 40000 is sent as 32767.
-            if (value >= 32767)
+            if (value >= short.MaxValue)
             {
-                value = 32767;
+                value = short.MaxValue;
             }
-            else if (value <= -32768)
+            else if (value <= short.MinValue)
             {
-                value = -32768;
+                value = short.MinValue;
             }
             msg_write.Clear();
             byte[] msg = Modbus.Write(address, index, value);
